@@ -131,7 +131,9 @@ namespace OpenDRIVE_Ctrl
 
             public double GetCurvature()
             {
-                return (6 * d * u + 2 * c) / Math.Pow(1 + 3 * d * u * u + 2 * c * u, 1.5);
+                // Curvature of v(u): v'' / (1 + v'^2)^(3/2).
+                double dvdu = 3 * d * u * u + 2 * c * u;
+                return (6 * d * u + 2 * c) / Math.Pow(1 + dvdu * dvdu, 1.5);
             }
             /// <summary>
             /// Unit normal to the tangent (1, dv/du), rotated a quarter turn counter-clockwise, so

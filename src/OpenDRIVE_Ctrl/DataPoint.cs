@@ -3,7 +3,7 @@ namespace OpenDRIVE_Ctrl
     /// <summary>
     /// Immutable point; Equals compares X and Y exactly.
     /// </summary>
-    public struct DataPoint
+    public class DataPoint
     {
         public bool Equals(DataPoint dataPoint)
         {

@@ -3,6 +3,15 @@ using System.Linq;
 namespace OpenDRIVE_Ctrl
 {
     /// <summary>
+    /// A value along s, such as an elevation, a lane offset or a lane width.
+    /// </summary>
+    public interface ICurve1d
+    {
+        double GetVal(double s);
+        double GetStartS();
+    }
+
+    /// <summary>
     /// These wrappers build new curves lazily: each evaluation reads the wrapped curve, so later
     /// changes to it show through.
     /// </summary>

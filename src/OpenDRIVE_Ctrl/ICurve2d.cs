@@ -22,6 +22,18 @@ namespace OpenDRIVE_Ctrl
     }
 
     /// <summary>
+    /// A plan-view curve starting at s = GetStartS(); DiscretisePath offsets its points to the left
+    /// by widthOffset, DiscretiseCenter gives the curve itself.
+    /// </summary>
+    public interface ICurve2d
+    {
+        double GetStartS();
+        double GetLength();
+        IEnumerable<CurvePoint2d> DiscretiseCenter(double sStart, double sEnd, double ds);
+        IEnumerable<CurvePoint2d> DiscretisePath(double sStart, double sEnd, double ds, ICurve1d widthOffset);
+    }
+
+    /// <summary>
     /// The pieces are held sorted by start. GetLength measures from the first start to the last end
     /// and assumes no gaps.
     /// </summary>

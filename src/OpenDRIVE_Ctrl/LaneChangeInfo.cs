@@ -1,4 +1,10 @@
+using GlmSharp;
+using ScottPlot;
+using System;
 using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
+using static OpenDRIVE_Ctrl.RoadHelper;
 
 namespace OpenDRIVE_Ctrl
 {
@@ -159,4 +165,395 @@ namespace OpenDRIVE_Ctrl
             this.maxBrakeAccel = _maxBrakeAccel;
         }
     }
+}
+
+namespace OpenDRIVE_Ctrl
+{
+    /// <summary>
+    /// Holds a lane change from the chain in firstLane to the chain in secondLane and the state of
+    /// the last calculate run. Chains grow while calculating, and a branch with no single follower
+    /// raises getUserChoice and blocks until waitForSelection is set again.
+    /// </summary>
+    public class LaneChangeInfo
+    {
+        public delegate void UserChoiceEvent(List<RoadLaneVM> AvailableToSelect, int Lane);
+
+        public event UserChoiceEvent getUserChoice;
+
+        public bool needToCalculate;
+
+        public List<RoadLaneVM> firstLane = new List<RoadLaneVM>();
+        public List<RoadLaneVM> secondLane = new List<RoadLaneVM>();
+        private double _sStart ;
+        private int _startIdx ;
+        public int direction = 0;
+        public double length;
+
+        
+
+        public List<CurvePoint2d> exportPoints;
+        public ManualResetEventSlim waitForSelection;
+
+        public double sStart
+        {
+            get { return _sStart; }
+        }
+        public int startIdx
+        {
+            get { return _startIdx; }
+        }
+        public int finalIdx
+        {
+            get { return idx2; }
+        }
+
+        
+
+        /// <summary>
+        /// Needs an exact match of mouse coordinates with a point of the first lane sampled at 1.0
+        /// spacing; with no match, sStart and startIdx stay as they were.
+        /// </summary>
+        public void setStartPoint(DataPoint mousePoint)
+        {
+            List<RoadPathPoint> tempList = this.firstLane.First().Lane.DiscretisePath(null, 0, 0, 1.0).ToList();
+            for (int i = 0; i < tempList.Count; i++)
+            {
+                RoadPathPoint line = tempList[i];
+                if (line.P.x == mousePoint.X && line.P.y == mousePoint.Y)
+                {
+                    _sStart = line.s;
+                    _startIdx = i;
+                    break;
+                }
+            }
+        }
+
+        /// <summary>
+        /// Only sets direction: -1 when the picked point of the last second lane comes before
+        /// startIdx, else 1. With no match, direction keeps its last value.
+        /// </summary>
+        public void setTargetPoint(DataPoint mousePoint)
+        {
+            List<RoadPathPoint> tempList = this.secondLane.Last().Lane.DiscretisePath(null, 0, 0, 1.0).ToList();
+            for (int i = 0; i < tempList.Count; i++)
+            {
+                RoadPathPoint line = tempList[i];
+                if (line.P.x == mousePoint.X && line.P.y == mousePoint.Y)
+                {
+                    if (this.startIdx > i)
+                        this.direction = -1;
+                    else
+                        this.direction = 1;
+                    break;
+                }
+            }
+        }
+
+        /// <summary>
+        /// Takes the first sample whose s exceeds new_s, so startIdx points just past new_s. When
+        /// new_s is beyond the last sample, nothing changes.
+        /// </summary>
+        public void moveStartPoint(double new_s)
+        {
+            List<RoadPathPoint> tempList = this.firstLane.First().Lane.DiscretisePath(null, 0, 0, 1.0).ToList();
+            for (int i = 0; i < tempList.Count; i++)
+            {
+                RoadPathPoint line = tempList[i];
+                if (new_s < line.s)
+                {
+                    _sStart = new_s;
+                    _startIdx = i;
+                    break;
+                }
+            }
+        }
+
+        private bool RoughlyEqual(dvec3 a, dvec3 b, double threshold)
+        {
+            return dvec3.Distance(a, b) <= threshold;
+        }
+
+        public List<CurvePoint2d> calculate(List<RoadLaneVM> laneVMs)
+        {
+            RoadLaneVM dummy;
+            return calculate(laneVMs, out dummy);
+        }
+
+
+        /// <summary>
+        /// Emits the first lane up to the start, then the blended stretch of the set length, then
+        /// the rest of the second lane. Both walkers start at the same index and direction, so the
+        /// two lanes are expected to be sampled alike.
+        /// </summary>
+        public List<CurvePoint2d> calculate(List<RoadLaneVM> laneVMs, out RoadLaneVM finalLane)
+        {
+            exportPoints = new List<CurvePoint2d>();
+
+            sOffset1 = 0.0;
+            sStart1 = this.sStart;
+            idx1 = this.startIdx;
+            this.step1 = this.direction;
+         
+            sOffset2 = 0.0;
+            sStart2 = this.sStart;
+            idx2 = this.startIdx;
+            this.step2 = this.direction;
+
+            ln1 = this.firstLane.First().Lane;
+            ln2 = this.secondLane.First().Lane;
+
+            permFirst = ln1.DiscretisePath(null, 0, 0, 1.0).ToList();
+            permSecond = ln2.DiscretisePath(null, 0, 0, 1.0).ToList();
+
+            firstLaneIdx = 0;
+            secondLaneIdx = 0;
+
+            // Walking backwards starts from the last sample, so the lead-in always runs from the
+            // far end towards idx1.
+            int startLaneChange = (step1 > 0) ? 0 : permFirst.Count - 1;
+            for (int currentIndex = startLaneChange; currentIndex != idx1; currentIndex += step1)
+            {
+                RoadPathPoint otherPoint = permFirst[currentIndex];
+                exportPoints.Add(new CurvePoint2d(
+                    otherPoint.s,
+                    new dvec2(otherPoint.P.x, otherPoint.P.y),
+                    otherPoint.k,
+                    0.0));
+            }
+
+
+            do
+            {
+                // At a section end the walker moves to the next section instead of stepping, so an
+                // index never leaves its list.
+                if (idx1 >= permFirst.Count - 1 && this.step1 > 0)
+                {
+                    //looking for other from first;
+                    GetNextLaneSection1(ref laneVMs, 1);
+                }
+                else if (idx1 <= 0 && this.step1 < 0)
+                {
+                    GetNextLaneSection1(ref laneVMs, 2);
+                }
+                else
+                {
+                    idx1 += step1;
+                }
+                if (idx2 >= permSecond.Count - 1 && this.step2 > 0)
+                {
+                    GetNextLaneSection2(ref laneVMs, 1);
+                }
+                else if (idx2 <= 0 && this.step2 < 0)
+                {
+                    GetNextLaneSection2(ref laneVMs, 2);
+                }
+                else
+                {
+                    idx2 += step2;
+                }
+
+                // s is the distance run along the first lane, summed over finished sections in
+                // sOffset1 and clamped to 0..length.
+                s = Math.Min(this.length, Math.Max(0.0, sOffset1 + Math.Abs(permFirst[idx1].s - sStart1)));
+                // Sine ease from t=0 at s=0 to t=1 at s=length; at s=length/2, sin(0) gives t=0.5.
+                // The loop stops once s reaches length, so the last blended point equals the
+                // second lane.
+                double t = 0.5 + 0.5 * Math.Sin(-Math.PI/2 + s / (0.5 * this.length) * Math.PI/2);
+
+                var newP = new dvec2(permFirst[idx1].P.x * (1.0 - t) + permSecond[idx2].P.x * t, permFirst[idx1].P.y * (1.0 - t) + permSecond[idx2].P.y * t);
+                var newH = 0.0;
+                var newK = permFirst[idx1].k * (1.0 - t) + permSecond[idx2].k * t;
+
+                exportPoints.Add(new CurvePoint2d(s, newP, newK, newH));
+
+            } while (s < this.length);
+            finalLane = this.ln2.parentVM;
+
+            // One past the end in the walk direction, so the tail copies idx2 through the list end
+            // inclusive.
+            int lastPoint = (step2 > 0) ? permSecond.Count : -1;
+            // Runs at least once, so idx2 has to be a valid index when the blend ends.
+            do
+            {
+                
+                RoadPathPoint otherPoint = permSecond[idx2];
+                exportPoints.Add(new CurvePoint2d(
+                    otherPoint.s,
+                    new dvec2(otherPoint.P.x, otherPoint.P.y),
+                    otherPoint.k,
+                    0.0));
+
+                idx2 += step2;
+            } while (idx2 != lastPoint);
+
+            this.needToCalculate = false;
+            return exportPoints;
+        }
+
+        private RoadLane ln1;
+        private List<RoadPathPoint> permFirst;
+        private double sOffset1;
+        private double sStart1;
+        private int idx1;
+        private int firstLaneIdx;
+
+        private RoadLane ln2;
+        private List<RoadPathPoint> permSecond;
+        private int step1 = 1;
+        private int step2 = 1;
+        private double sOffset2;
+        private double sStart2;
+        private int idx2;
+        private int secondLaneIdx;
+        private double s;
+        public RoadLane savedLn1 = null;
+        public RoadLane savedLn2 = null;
+
+        /// <summary>
+        /// Order matters: the end point and the s run so far are saved before ln1 changes. Lanes
+        /// already in firstLane come first; beyond that, a single follower is added to the chain,
+        /// and otherwise a saved or user-picked lane is used.
+        /// </summary>
+        private void GetNextLaneSection1(ref List<RoadLaneVM> laneVMs, int nextSectionDirection)
+        {
+            IEnumerable<RoadLane> lns;
+            List<RoadLaneVM> possibleLn = new List<RoadLaneVM>();
+            dvec3 temp = new dvec3(permFirst[idx1].P.x, permFirst[idx1].P.y, permFirst[idx1].P.z);
+            sOffset1 += Math.Abs(permFirst[idx1].s - sStart1) ;
+
+            firstLaneIdx++;
+            if (firstLaneIdx < firstLane.Count)
+            {
+                ln1 = firstLane[firstLaneIdx].Lane;
+            }
+            else
+            {
+                if (nextSectionDirection == 1)
+                {
+                    lns = ln1.GetSuccessors(false, laneVMs);
+                }
+                else
+                {
+                    lns = ln1.GetPredecessors(false, laneVMs);
+                }
+                possibleLn.AddRange(laneVMs.Where(x => lns.Contains(x.Lane)));
+
+
+                if (possibleLn.Count == 1)
+                {
+                    ln1 = possibleLn[0].Lane;
+                    firstLane.Add(ln1.parentVM);
+                }
+                else
+                {
+                    if(savedLn1 != null)
+                    {
+                        ln1 = savedLn1;
+                    }
+                    else
+                    {
+                        // The handler must append the chosen lane to firstLane before setting
+                        // waitForSelection, because the lane is read back with Last() once the
+                        // wait ends.
+                        getUserChoice(possibleLn, 1);
+                        waitForSelection.Reset();
+                        waitForSelection.Wait();
+                        ln1 = firstLane.Last().Lane;
+                        savedLn1 = ln1;
+                    }
+                }
+
+
+            }
+            permFirst = ln1.DiscretisePath(null, 0, 0, 1.0).ToList();
+            // The new section may be stored in either direction, so the walk starts at whichever
+            // end is nearer the old end point and steps away from it.
+            if (dvec3.Distance(temp, permFirst[0].P) < dvec3.Distance(temp, permFirst[permFirst.Count - 1].P))
+            {
+                idx1 = 0;
+                step1 = 1;
+            }
+            else
+            {
+                idx1 = permFirst.Count - 1;
+                step1 = -1;
+            }
+            sStart1 = permFirst[idx1].s;
+        }
+
+        /// <summary>
+        /// Same steps as GetNextLaneSection1, for the second lane with its own offset, index and
+        /// saved choice.
+        /// </summary>
+        private void GetNextLaneSection2(ref List<RoadLaneVM> laneVMs, int nextSectionDirection)
+        {
+            IEnumerable<RoadLane> lns;
+            List<RoadLaneVM> possibleLn = new List<RoadLaneVM>();
+            dvec3 temp = new dvec3(permSecond[idx2].P.x, permSecond[idx2].P.y, permSecond[idx2].P.z);
+            sOffset2 += Math.Abs(permSecond[idx2].s - sStart2);
+            secondLaneIdx++;
+
+            if (secondLaneIdx < secondLane.Count)
+            {
+                ln2 = secondLane[secondLaneIdx].Lane;
+            }
+            else
+            {
+                if (nextSectionDirection == 1)
+                {
+                    lns = ln2.GetSuccessors(false, laneVMs);
+
+                }
+                else
+                {
+                    lns = ln2.GetPredecessors(false, laneVMs);
+                }
+
+                possibleLn.Clear();
+                possibleLn.AddRange(laneVMs.Where(x => lns.Contains(x.Lane)));
+
+
+                if (possibleLn.Count == 1)
+                {
+                    ln2 = possibleLn[0].Lane;
+                    secondLane.Add(ln2.parentVM);
+                }
+                else
+                {
+                    if (savedLn2 != null)
+                    {
+                        ln2 = savedLn2;
+                    }
+                    else
+                    {
+                        // The handler must append the chosen lane to secondLane before setting
+                        // waitForSelection.
+                        getUserChoice(possibleLn, 2);
+                        waitForSelection.Reset();
+                        waitForSelection.Wait();
+                        ln2 = secondLane.Last().Lane;
+                        savedLn2 = ln2;
+                    }
+                }
+
+               
+            }
+            permSecond = ln2.DiscretisePath(null, 0, 0, 1.0).ToList();
+            if (dvec3.Distance(temp, permSecond[0].P) < dvec3.Distance(temp, permSecond[permSecond.Count - 1].P))
+            {
+                idx2 = 0;
+                step2 = 1;
+            }
+            else
+            {
+                idx2 = permSecond.Count - 1;
+                step2 = -1;
+            }
+            sStart2 = permSecond[idx2].s;
+        }
+
+    }
+
+
+
 }

@@ -2,6 +2,15 @@ using System.Linq;
 
 namespace OpenDRIVE_Ctrl
 {
+    /// <summary>
+    /// What a road link points at.
+    /// </summary>
+    public enum RoadElementType
+    {
+        ROAD,
+        JUNCTION
+    }
+
     public class Road
     {
         public ICurve2d Geometry;
