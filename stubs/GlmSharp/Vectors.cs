@@ -1,12 +1,15 @@
 // Stand-in for the GlmSharp library: dvec2 and dvec3 with only the members the project calls.
 using System;
+using System.Runtime.Serialization;
 
 namespace GlmSharp
 {
+    // Only the components are serialised.
+    [DataContract]
     public struct dvec2
     {
-        public double x;
-        public double y;
+        [DataMember] public double x;
+        [DataMember] public double y;
 
         public dvec2(double x, double y)
         {
@@ -35,11 +38,12 @@ namespace GlmSharp
         public static dvec2 operator *(double s, dvec2 a) => a * s;
     }
 
+    [DataContract]
     public struct dvec3
     {
-        public double x;
-        public double y;
-        public double z;
+        [DataMember] public double x;
+        [DataMember] public double y;
+        [DataMember] public double z;
 
         public dvec3(double x, double y, double z)
         {

@@ -6,6 +6,9 @@ using System.Windows.Forms;
 using OpenDRIVE_Ctrl;
 using ScottPlot;
 
+// Mono's Windows Forms and libgdiplus are not safe to use from test classes run side by side.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 namespace ScenarioEditor.Tests
 {
     /// <summary>
