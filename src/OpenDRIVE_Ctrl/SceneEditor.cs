@@ -55,7 +55,6 @@ namespace OpenDRIVE_Ctrl
         private const int PickRadius = 8;
 
         private string roadFile;
-        internal OpenDriveDefinition roadDefinition;
         internal readonly List<RoadLaneVM> laneVMs = new List<RoadLaneVM>();
         private readonly List<DataPointSeries> borderSeries = new List<DataPointSeries>();
         private readonly List<DataPointSeries> edgeSeries = new List<DataPointSeries>();
@@ -145,7 +144,6 @@ namespace OpenDRIVE_Ctrl
             borderSeries.Clear();
             edgeSeries.Clear();
             signalSeries.Clear();
-            roadDefinition = definition;
             roadFile = Path.GetFullPath(fileName);
 
             foreach (Road road in definition.Roads)
@@ -562,10 +560,10 @@ namespace OpenDRIVE_Ctrl
             }
             FindNextLanes();
             saved.savedLaneChanges.ForEach(x => AddLaneChange(new laneChangeConnection(x, null)));
-            foreach (var stop in saved.stopEvents ?? new Dictionary<string, stopEvent>())
+            foreach (var stop in saved.stopEvents)
                 AddStopEvent(stop.Key, stop.Value);
-            signalSettings.AddRange(saved.signalSettings ?? new List<savedSignalSettings>());
-            eventList.AddRange(saved.eventList ?? new List<eventDefinition>());
+            signalSettings.AddRange(saved.signalSettings);
+            eventList.AddRange(saved.eventList);
             IsAccelLimited = saved.savedSpeedProfile.isAccelLimited;
             ConstantSpeed = saved.savedSpeedProfile.constantSpeed;
             MaxSpeed = saved.savedSpeedProfile.maxSpeed;

@@ -34,8 +34,6 @@ namespace GlmSharp
         public static dvec2 operator -(dvec2 a, dvec2 b) => new dvec2(a.x - b.x, a.y - b.y);
 
         public static dvec2 operator *(dvec2 a, double s) => new dvec2(a.x * s, a.y * s);
-
-        public static dvec2 operator *(double s, dvec2 a) => a * s;
     }
 
     [DataContract]

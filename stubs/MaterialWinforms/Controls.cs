@@ -10,29 +10,24 @@ namespace MaterialWinforms
 {
     public enum MouseState
     {
-        HOVER,
-        DOWN,
-        OUT
+        HOVER
     }
 }
 
 namespace MaterialWinforms.Controls
 {
     /// <summary>
-    /// Holds the colours of the managed forms and applies them to each form handed to it.
+    /// Applies the skin's colours to each form handed to it.
     /// </summary>
     public class MaterialSkinManager
     {
         public static readonly MaterialSkinManager Instance = new MaterialSkinManager();
 
-        public Color BackgroundColor = Color.White;
-        public Color PrimaryColor = Color.FromArgb(63, 81, 181);
-
-        private readonly List<MaterialForm> forms = new List<MaterialForm>();
+        private readonly Color BackgroundColor = Color.White;
+        private readonly Color PrimaryColor = Color.FromArgb(63, 81, 181);
 
         public void AddFormToManage(MaterialForm form)
         {
-            forms.Add(form);
             form.BackColor = BackgroundColor;
             if (form.ActionBar != null)
             {
