@@ -55,6 +55,9 @@ namespace DymolaServer
                 });
                 byte[] bytes = Encoding.UTF8.GetBytes(answer);
                 context.Response.ContentType = "application/json";
+                // The reply to exit closes its connection: Mono's HttpListener.Stop would otherwise
+                // write an empty reply of its own on the kept-alive connection, right behind this one.
+                context.Response.KeepAlive = method != "exit";
                 context.Response.ContentLength64 = bytes.Length;
                 context.Response.OutputStream.Write(bytes, 0, bytes.Length);
                 context.Response.Close();
