@@ -26,7 +26,7 @@ namespace MatIOSharp {
 					// Jumps over the element data so the next header starts at the current
 					// position; this assumes the header has already consumed the name and left the
 					// stream at the first element.
-					Reader.BaseStream.Seek(header.BytesPerElement * header.NumRows * header.NumCols, SeekOrigin.Current);
+					Reader.BaseStream.Seek((header.Imaginary ? 2 : 1) * header.BytesPerElement * header.NumRows * header.NumCols, SeekOrigin.Current);
 				}
 			} catch (Exception) {
 				Reader.Close();
@@ -47,7 +47,7 @@ namespace MatIOSharp {
 				while (Reader.BaseStream.Position < Reader.BaseStream.Length & i < nMatrices) {
 					var header = new MatrixHeader4(Reader);
 					if (!Matrices.ContainsKey(header.Name)) Matrices.Add(header.Name, header);
-					Reader.BaseStream.Seek(header.BytesPerElement * header.NumRows * header.NumCols, SeekOrigin.Current);
+					Reader.BaseStream.Seek((header.Imaginary ? 2 : 1) * header.BytesPerElement * header.NumRows * header.NumCols, SeekOrigin.Current);
 					// Counts headers read, including duplicate names that were not added, so fewer
 					// than nMatrices entries can end up in the index.
 					i++;
@@ -136,9 +136,7 @@ namespace MatIOSharp {
 				case MatType_DataFormat.Uint16:
 					return new MatrixFromReaderInt32(Reader, () => Reader.ReadUInt16(), sizeof(ushort), hdr.RealStartPos, hdr.ImagStartPos, hdr);
 				case MatType_DataFormat.Uint8:
-					// ReadChar decodes by the reader's encoding, which may consume more than one
-					// byte, while the size passed in is one byte.
-					return new MatrixFromReaderInt32(Reader, () => Reader.ReadChar(), sizeof(byte), hdr.RealStartPos, hdr.ImagStartPos, hdr);
+					return new MatrixFromReaderInt32(Reader, () => Reader.ReadByte(), sizeof(byte), hdr.RealStartPos, hdr.ImagStartPos, hdr);
 				default:
 					throw new ArithmeticException("Unkown data type in mat file.");
 			}
@@ -170,7 +168,7 @@ namespace MatIOSharp {
 				case MatType_DataFormat.Uint16:
 					return new MatrixFromReaderChar(Reader, () => (char)Reader.ReadUInt16(), sizeof(ushort), hdr.RealStartPos, hdr.ImagStartPos, hdr);
 				case MatType_DataFormat.Uint8:
-					return new MatrixFromReaderChar(Reader, () => Reader.ReadChar(), sizeof(byte), hdr.RealStartPos, hdr.ImagStartPos, hdr);
+					return new MatrixFromReaderChar(Reader, () => (char)Reader.ReadByte(), sizeof(byte), hdr.RealStartPos, hdr.ImagStartPos, hdr);
 				default:
 					throw new ArithmeticException("Unkown data type in mat file.");
 			}
@@ -219,8 +217,7 @@ namespace MatIOSharp {
 		}
 
 		private double fromuchar() {
-			// ReadChar uses the reader's text encoding rather than reading one raw byte.
-			return Reader.ReadChar();
+			return Reader.ReadByte();
 		}
 	}
 }

@@ -80,10 +80,8 @@ namespace MatIOSharp {
 			header.Write(Writer);
 			for (int j = 0; j < data.GetLength(1); j++) {
 				for (int i = 0; i < data.GetLength(0); i++) {
-					// BinaryWriter encodes chars with its encoding, UTF-8 by default, so
-					// characters above 127 take more than one byte although the header declares
-					// one byte per element.
-					Writer.Write(data[i, j]);
+					// One byte per element, as the header declares.
+					Writer.Write((byte)data[i, j]);
 				}
 			}
 		}

@@ -77,6 +77,34 @@ namespace ScenarioEditor.Tests
             r.Close();
         }
 
+        [Fact]
+        public void BytesAboveOneTwentySevenAndComplexMatricesReadBack()
+        {
+            var w = new MatFilev4Writer(file);
+            w.WriteMatrix("u8", new byte[,] { { 200, 7, 255 } });
+            w.WriteMatrix("t", new char[,] { { 'c', 'a', 'f', '\u00e9' } });
+            w.Close();
+            using (var bw = new BinaryWriter(File.Open(file, FileMode.Append)))
+            {
+                new MatrixHeader4("z", 1, 2, true, MatType_DataFormat.Double, false).Write(bw);
+                bw.Write(1.0); bw.Write(2.0); bw.Write(-3.0); bw.Write(-4.0);
+                new MatrixHeader4("after", 1, 1, false, MatType_DataFormat.Double, false).Write(bw);
+                bw.Write(5.0);
+            }
+
+            var r = new MatFilev4Reader(file);
+            Assert.Equal(new[] { "after", "t", "u8", "z" }, r.MatrixNames.OrderBy(x => x));
+            Assert.Equal(new double[] { 200, 7, 255 }, r.GetMatrixHandleDouble("u8").GetRealArrayLinear());
+            Assert.Equal(new[] { 200, 7, 255 }, r.GetMatrixHandleInt("u8").GetRealArrayLinear());
+            Assert.Equal("\u00c8\u0007\u00ff", r.GetMatrixHandleChar("u8").GetRowString(0));
+            Assert.Equal("caf\u00e9", r.GetMatrixHandleChar("t").GetRowString(0));
+            var z = r.GetMatrixHandleDouble("z");
+            Assert.Equal(new double[] { 1, 2 }, z.GetRealArrayLinear());
+            Assert.Equal(new double[] { -3, -4 }, z.GetImaginaryArrayLinear());
+            Assert.Equal(5.0, r.GetMatrixHandleDouble("after").GetReal(0, 0));
+            r.Close();
+        }
+
         static void WriteRawHeader(BinaryWriter w, int type, string name)
         {
             w.Write(type); w.Write(1); w.Write(1); w.Write(0); w.Write(name.Length + 1);
