@@ -29,7 +29,8 @@ namespace MatIOSharp {
 					Reader.BaseStream.Seek((header.Imaginary ? 2 : 1) * header.BytesPerElement * header.NumRows * header.NumCols, SeekOrigin.Current);
 				}
 			} catch (Exception) {
-				Reader.Close();
+				Reader?.Close();
+				throw;
 			}
 		}
 
@@ -53,7 +54,8 @@ namespace MatIOSharp {
 					i++;
 				}
 			} catch (Exception) {
-				Reader.Close();
+				Reader?.Close();
+				throw;
 			}
 		}
 

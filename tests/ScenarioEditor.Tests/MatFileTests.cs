@@ -132,6 +132,13 @@ namespace ScenarioEditor.Tests
             var firstTwo = new MatFilev4Reader(file, 2);
             Assert.Equal(new[] { "bigEndian", "sparse" }, firstTwo.MatrixNames.OrderBy(x => x));
             firstTwo.Close();
+
+            // A missing file or a header cut short is an error, not an empty or partial index.
+            Assert.Throws<FileNotFoundException>(() => new MatFilev4Reader(file + ".missing"));
+            Assert.Throws<FileNotFoundException>(() => new MatFilev4Reader(file + ".missing", 2));
+            File.WriteAllBytes(file, new byte[] { 0, 0, 0 });
+            Assert.Throws<EndOfStreamException>(() => new MatFilev4Reader(file));
+            Assert.Throws<EndOfStreamException>(() => new MatFilev4Reader(file, 2));
         }
     }
 }
