@@ -83,14 +83,12 @@ namespace OpenDRIVE_UI
             dataStream.Write(requestBytes, 0, requestBytes.Length);
             dataStream.Close();
 
-            // Retrieve the response
-            dataStream = request.GetResponse().GetResponseStream();
-            StreamReader sr = new StreamReader(dataStream);
-            string result = sr.ReadToEnd();
-            sr.Close();
-            dataStream.Close();
-
-            return result;
+            // Retrieve the response; it is closed even when reading it fails part way
+            using (WebResponse response = request.GetResponse())
+            using (StreamReader sr = new StreamReader(response.GetResponseStream()))
+            {
+                return sr.ReadToEnd();
+            }
         }
     }
 

@@ -89,9 +89,8 @@ namespace OpenDRIVE_UI
             }
             else if (this.Result is string)
             {
-                // Only a JSON boolean sets ResultBoolean; a string reply "true" gives ResultString
-                // "true" while ResultBoolean stays false.
                 this.ResultString = (string)this.Result;
+                ResultBoolean = this.ResultString == "true";
             }
             else
             {

@@ -15,9 +15,14 @@ namespace OpenDRIVE_UI
             // The designer leaves SelectedIndex at 1, the settings tab, so the main tab is chosen
             // here.
             materialTabControl1.SelectedTab = tbMain;
-            // Must run before any setting is read, so values saved under a previous application
-            // version are the ones applied and shown.
-            Properties.Settings.Default.Upgrade();
+            // Must run before the other settings are read, so values saved under a previous
+            // application version are the ones applied and shown. Settings saved by this version
+            // hold UpgradeRequired false, so their values are not overwritten again.
+            if (Properties.Settings.Default.UpgradeRequired)
+            {
+                Properties.Settings.Default.Upgrade();
+                Properties.Settings.Default.UpgradeRequired = false;
+            }
             applyColoursFromSettings();
 
             settings1.colourSelectedLane.BackColor = Properties.Settings.Default.SelectedLane;
@@ -121,8 +126,10 @@ namespace OpenDRIVE_UI
 
         private void btnAbout_Click(object sender, EventArgs e)
         {
-            SplashScreenSimManager test = new SplashScreenSimManager();
-            test.ShowDialog();
+            using (SplashScreenSimManager test = new SplashScreenSimManager())
+            {
+                test.ShowDialog();
+            }
         }
 
         private void btnHelp_Click(object sender, EventArgs e)

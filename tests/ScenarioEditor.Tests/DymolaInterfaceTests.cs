@@ -33,6 +33,13 @@ namespace ScenarioEditor.Tests
             Assert.False(dymola.InvokeCommand("launchRocket"));
             Assert.True(dymola.InvokeCommand("exit"));
             Assert.True(server.Join(5000));
+
+            // Dymola also answers with a quoted "true".
+            var reply = new DymolaResult();
+            reply.FromJSON("{\"id\": 1, \"result\": \"true\", \"error\": null}");
+            Assert.True(reply.ResultBoolean);
+            reply.FromJSON("{\"id\": 1, \"result\": \"false\", \"error\": null}");
+            Assert.False(reply.ResultBoolean);
         }
 
         [Fact]
