@@ -107,7 +107,6 @@ namespace OpenDRIVE_Ctrl
                 s = _s;
 
                 startPt = new dvec2(x, y);
-                pt = startPt;
                 
                 a = _a;
                 b = _b;
@@ -116,13 +115,14 @@ namespace OpenDRIVE_Ctrl
             
                 udir = dvec2.FromAngle(hdg);
                 vdir = dvec2.FromAngle(hdg + 0.5 * Math.PI);
+                // The curve starts at u = 0, offset a from the anchor.
+                pt = startPt + vdir * a;
             }
 
             public void Step(double du)
             {
                 u += du;
-                // v uses only the c and d terms.
-                v = d * u * u * u + c * u * u;
+                v = d * u * u * u + c * u * u + b * u + a;
 
                 var newPt = startPt + udir * u + vdir * v;
                 s += (newPt - pt).Norm;
@@ -132,7 +132,7 @@ namespace OpenDRIVE_Ctrl
             public double GetCurvature()
             {
                 // Curvature of v(u): v'' / (1 + v'^2)^(3/2).
-                double dvdu = 3 * d * u * u + 2 * c * u;
+                double dvdu = 3 * d * u * u + 2 * c * u + b;
                 return (6 * d * u + 2 * c) / Math.Pow(1 + dvdu * dvdu, 1.5);
             }
             /// <summary>
@@ -141,7 +141,7 @@ namespace OpenDRIVE_Ctrl
             /// </summary>
             public dvec2 GetLeft()
             {
-                var dvdp = udir + vdir * (3 * d * u * u + 2 * c * u);
+                var dvdp = udir + vdir * (3 * d * u * u + 2 * c * u + b);
 
                 return new dvec2(-dvdp.y, dvdp.x).Normalized;
             }

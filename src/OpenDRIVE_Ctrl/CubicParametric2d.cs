@@ -116,9 +116,10 @@ namespace OpenDRIVE_Ctrl
                 s = _s;
 
                 startPt = new dvec2(x, y);
-                pt = startPt;
                 udir = dvec2.FromAngle(hdg);
                 vdir = dvec2.FromAngle(hdg + 0.5 * Math.PI);
+                // The curve starts at p = 0, at (au, av) in the local frame.
+                pt = startPt + udir * au + vdir * av;
             }
 
             /// <summary>

@@ -38,8 +38,8 @@ namespace OpenDRIVE_Ctrl
         }
 
         /// <summary>
-        /// Shift(5) makes GetVal(s) return the original value at s+5, but GetStartS reports the
-        /// original start plus 5, not minus.
+        /// Shift(5) makes GetVal(s) return the original value at s+5, so GetStartS reports the
+        /// original start minus 5.
         /// </summary>
         public static ICurve1d Shift(this ICurve1d curve, double sOffset)
         {
@@ -166,7 +166,7 @@ namespace OpenDRIVE_Ctrl
 
         public double GetStartS()
         {
-            return Curve.GetStartS() + SOffset;
+            return Curve.GetStartS() - SOffset;
         }
 
         public double GetVal(double s)

@@ -66,7 +66,7 @@ namespace OpenDRIVE_Ctrl
                 double localSStart = Math.Max(sStart, c.GetStartS());
                 double localSEnd = Math.Min(sEnd, c.GetStartS() + c.GetLength());
 
-                if (sStart > localSEnd || localSEnd < sStart)
+                if (localSStart > localSEnd)
                     continue;
 
                 output.AddRange(c.DiscretisePath(localSStart,

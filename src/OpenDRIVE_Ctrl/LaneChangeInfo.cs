@@ -171,8 +171,9 @@ namespace OpenDRIVE_Ctrl
 {
     /// <summary>
     /// Holds a lane change from the chain in firstLane to the chain in secondLane and the state of
-    /// the last calculate run. Chains grow while calculating, and a branch with no single follower
-    /// raises getUserChoice and blocks until waitForSelection is set again.
+    /// the last calculate run. Chains grow while calculating, and a branch with several followers
+    /// raises getUserChoice and blocks until waitForSelection is set again; a lane with no follower
+    /// throws.
     /// </summary>
     public class LaneChangeInfo
     {
@@ -412,7 +413,7 @@ namespace OpenDRIVE_Ctrl
         /// <summary>
         /// Order matters: the end point and the s run so far are saved before ln1 changes. Lanes
         /// already in firstLane come first; beyond that, a single follower is added to the chain,
-        /// and otherwise a saved or user-picked lane is used.
+        /// and otherwise the saved choice, when it is a follower, or a user-picked lane is used.
         /// </summary>
         private void GetNextLaneSection1(ref List<RoadLaneVM> laneVMs, int nextSectionDirection)
         {
@@ -446,7 +447,13 @@ namespace OpenDRIVE_Ctrl
                 }
                 else
                 {
-                    if(savedLn1 != null)
+                    // A saved choice is taken again only where it is one of the followers; a lane
+                    // with none ends before the lane change does.
+                    if (possibleLn.Count == 0)
+                    {
+                        throw new InvalidOperationException("The first lane ends before the lane change does.");
+                    }
+                    if (savedLn1 != null && possibleLn.Any(x => x.Lane == savedLn1))
                     {
                         ln1 = savedLn1;
                     }
@@ -520,7 +527,13 @@ namespace OpenDRIVE_Ctrl
                 }
                 else
                 {
-                    if (savedLn2 != null)
+                    // A saved choice is taken again only where it is one of the followers; a lane
+                    // with none ends before the lane change does.
+                    if (possibleLn.Count == 0)
+                    {
+                        throw new InvalidOperationException("The second lane ends before the lane change does.");
+                    }
+                    if (savedLn2 != null && possibleLn.Any(x => x.Lane == savedLn2))
                     {
                         ln2 = savedLn2;
                     }

@@ -38,7 +38,7 @@ namespace OpenDRIVE_Ctrl
                     var road = parent.Roads.FirstOrDefault(x => x.Id == connection.ConnectingRoadId);
                     if (road == null)
                     {
-                        LoggingClass.logger.Info("Failed to find road {0}." + connection.ConnectingRoadId);
+                        LoggingClass.logger.Info("Failed to find road {0}.", connection.ConnectingRoadId);
                         continue;
                     }
 
@@ -60,7 +60,7 @@ namespace OpenDRIVE_Ctrl
                     var road = parent.Roads.FirstOrDefault(x => x.Id == connection.IncomingRoadId);
                     if (road == null)
                     {
-                        LoggingClass.logger.Info("Failed to find road {0}." + connection.IncomingRoadId);
+                        LoggingClass.logger.Info("Failed to find road {0}.", connection.IncomingRoadId);
                         continue;
                     }
 

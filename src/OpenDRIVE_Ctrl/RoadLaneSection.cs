@@ -50,7 +50,7 @@ namespace OpenDRIVE_Ctrl
                 var road = Parent.Parent.Roads.FirstOrDefault(x => x.Id == Parent.SuccessorId);
                 if (road == null)
                 {
-                    LoggingClass.logger.Info("Count not find road {0}." + Parent.SuccessorId);
+                    LoggingClass.logger.Info("Could not find road {0}.", Parent.SuccessorId);
                     return null;
                 }
 
@@ -64,7 +64,7 @@ namespace OpenDRIVE_Ctrl
                 var road = Parent.Parent.Roads.FirstOrDefault(x => x.Id == Parent.PredecessorId);
                 if (road == null)
                 {
-                    LoggingClass.logger.Info("Could not find road {0}." + Parent.PredecessorId);
+                    LoggingClass.logger.Info("Could not find road {0}.", Parent.PredecessorId);
                     return null;
                 }
 

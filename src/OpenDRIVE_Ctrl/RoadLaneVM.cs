@@ -25,11 +25,18 @@ namespace OpenDRIVE_Ctrl
         /// <returns> Whether a predecessor lane was found.</returns>
         public bool LanePredeccessor()
         {
-            for (int i = 0; i < this.Lane.Parent.Lanes.Count(); i++)
+            // The link id names a lane of the previous lane section; before the first section, a
+            // lane of the linked road.
+            var sections = this.Lane.Parent.Parent.LaneSections;
+            int index = sections.IndexOf(this.Lane.Parent);
+            RoadLaneSection section = index > 0 ? sections[index - 1] : this.Lane.Parent.GetPredecessor();
+            if (section == null)
+                return false;
+            for (int i = 0; i < section.Lanes.Count(); i++)
             {
-                if (this.Lane.Parent.Lanes[i].Id == this.Lane.PredecessorId)
+                if (section.Lanes[i].Id == this.Lane.PredecessorId)
                 {
-                    Lane = this.Lane.Parent.Lanes[i];
+                    Lane = section.Lanes[i];
                     return true;
                 }
             }
@@ -42,11 +49,18 @@ namespace OpenDRIVE_Ctrl
         /// <returns> Whether a successor lane was found.</returns>
         public bool LaneSuccessor()
         {
-            for (int i = 0; i < this.Lane.Parent.Lanes.Count(); i++)
+            // The link id names a lane of the next lane section; after the last section, a lane of
+            // the linked road.
+            var sections = this.Lane.Parent.Parent.LaneSections;
+            int index = sections.IndexOf(this.Lane.Parent);
+            RoadLaneSection section = index < sections.Count - 1 ? sections[index + 1] : this.Lane.Parent.GetSuccessor();
+            if (section == null)
+                return false;
+            for (int i = 0; i < section.Lanes.Count(); i++)
             {
-                if (this.Lane.Parent.Lanes[i].Id == this.Lane.SuccessorId)
+                if (section.Lanes[i].Id == this.Lane.SuccessorId)
                 {
-                    Lane = this.Lane.Parent.Lanes[i];
+                    Lane = section.Lanes[i];
                     return true;
                 }
             }

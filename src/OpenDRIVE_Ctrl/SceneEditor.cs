@@ -80,7 +80,7 @@ namespace OpenDRIVE_Ctrl
         private static readonly Dictionary<string, string[]> ConditionInputs = new Dictionary<string, string[]>
         {
             { "Total Distance Covered Since Start", new[] { "Distance", null } },
-            { "Total Distance Since Last Step", new string[] { null, null } },
+            { "Total Distance Since Last Step", new[] { "Distance", null } },
             { "Lap Number of Laps and Distance Since Start", new[] { "Laps", "Distance" } },
             { "Number of Laps and Distance Since Last Step", new[] { "Laps", "Distance" } },
             { "First Crossing Point (any lap)", new[] { "Distance", null } },

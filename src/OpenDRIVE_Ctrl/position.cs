@@ -53,10 +53,15 @@ namespace OpenDRIVE_Ctrl
                 this.conditionTwo = 0;
                 this.conditionThree = 0;
             }
-            // Code 2 never parses cOne, so conditionOne remains 0.
             if (cName == "Total Distance Since Last Step")
             {
                 this.conditionName = 2;
+                if(!ptReplaceDist)
+                {
+                    this.conditionOne = Int32.Parse(cOne);
+                }
+                
+                this.ptIndex = 1;
                 this.conditionTwo = 0;
                 this.conditionThree = 0;
             }

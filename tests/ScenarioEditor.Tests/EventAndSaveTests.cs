@@ -53,7 +53,12 @@ namespace ScenarioEditor.Tests
             Fill(picked, "Condition1Input", "2", "Action1Input", "1", "Action2Input", "2", "Action3Input", "3", "Action4Input", "4");
             Create(picked);
 
-            Assert.Equal(2, editor.eventList.Count);
+            var sinceLastStep = AddEvent(editor, "Total Distance Since Last Step", "Finish Test");
+            Assert.Equal("Distance", sinceLastStep.Controls["ConditionOne"].Text);
+            Fill(sinceLastStep, "Condition1Input", "40");
+            Create(sinceLastStep);
+
+            Assert.Equal(3, editor.eventList.Count);
             var first = editor.eventList[0];
             Assert.Equal(new double[] { 1, 150, 0, 1, 30 }, new[] { first.conditionName, first.conditionOne, first.conditionTwo, first.actionName, first.actionOne });
             Assert.False(first.ptNotDistance);
@@ -61,6 +66,8 @@ namespace ScenarioEditor.Tests
             Assert.Equal(new double[] { 3, 2, 0, 2, 10, 1, 2, 3, 4 }, new[] { second.conditionName, second.conditionOne, second.conditionTwo, second.ptIndex, second.actionName, second.actionOne, second.actionTwo, second.actionThree, second.actionFour });
             Assert.True(second.ptNotDistance);
             Assert.Same(lane.CenterSeries.Points[7], second.distancePoint);
+            var third = editor.eventList[2];
+            Assert.Equal(new double[] { 2, 40, 1, 13 }, new[] { third.conditionName, third.conditionOne, third.ptIndex, third.actionName });
         }
 
         [Fact]

@@ -101,6 +101,18 @@ namespace ScenarioEditor.Tests
             Assert.Equal(7.261402 + u * Math.Sin(0.3) + v * Math.Cos(0.3), param.Point.y, 6);
             Assert.Equal(19.515, u, 2);
             Assert.Equal(-0.02 / Math.Pow(1 + 0.02 * u * 0.02 * u, 1.5), param.k, 9);
+
+            // Constant and linear terms: poly3 v = 1 + 0.1 u starts 1 m left of its anchor, and
+            // paramPoly3 u = 1 + p, v = 2 starts at (1, 2).
+            var offsetLine = new CubicOffset2d { length = 10, a = 1, b = 0.1 };
+            poly3 = At(offsetLine, 5);
+            Assert.Equal(5 / Math.Sqrt(1.01), poly3.hdg, 3);
+            Assert.Equal(1 + 0.1 * poly3.Point.x, poly3.Point.y, 9);
+            var left = offsetLine.DiscretisePath(5, 6, 1, new Cubic1d(0, 1, 0, 0, 0)).First();
+            Assert.Equal(poly3.Point.x - 0.1 / Math.Sqrt(1.01), left.Point.x, 6);
+            param = At(new CubicParametric2d { length = 10, au = 1, bu = 1, av = 2 }, 5);
+            Assert.Equal(6, param.Point.x, 3);
+            Assert.Equal(2, param.Point.y, 9);
         }
 
         [Fact]
@@ -117,6 +129,9 @@ namespace ScenarioEditor.Tests
                 Assert.Equal(expected, point.P.y, 6);
             }
             Assert.Equal(3.05, road.LaneSections[1].Lanes.Single(x => x.Id == -2).getWidthAtS(5), 9);
+            // The lane curves are read at section s, so the offset record from road s = 0 starts
+            // 30 m before the section.
+            Assert.Equal(-30, road.LaneSections[1].Lanes[0].CentreFromRoad.GetStartS());
         }
 
         [Fact]
@@ -131,6 +146,16 @@ namespace ScenarioEditor.Tests
             Assert.Equal(new[] { Lane(editor, 2, 0, -1).Lane }, Lane(editor, 10, 0, -1).Lane.GetSuccessors(true, vms));
             Assert.Equal(new[] { Lane(editor, 1, 1, -1).Lane }, Lane(editor, 10, 0, -1).Lane.GetPredecessors(true, vms));
             Assert.Equal(new[] { Lane(editor, 11, 0, -1).Lane }, Lane(editor, 3, 0, -1).Lane.GetPredecessors(true, vms));
+
+            // A lane's view model steps along the same links.
+            var vm = new RoadLaneVM(Lane(editor, 1, 0, -2).Lane, null);
+            Assert.True(vm.LaneSuccessor());
+            Assert.Same(Lane(editor, 1, 1, -2).Lane, vm.Lane);
+            Assert.True(vm.LanePredeccessor());
+            Assert.Same(Lane(editor, 1, 0, -2).Lane, vm.Lane);
+            vm.Lane = Lane(editor, 10, 0, -1).Lane;
+            Assert.True(vm.LaneSuccessor());
+            Assert.Same(Lane(editor, 2, 0, -1).Lane, vm.Lane);
         }
 
         [Fact]

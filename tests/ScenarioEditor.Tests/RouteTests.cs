@@ -122,6 +122,16 @@ namespace ScenarioEditor.Tests
             Assert.Equal(right.CenterSeries.Points.Last().X, save.exportPoints.Last().Point.x, 9);
             Assert.Empty(editor.highlightedLanes);
             Assert.NotEqual(Color.Orange, right.CenterSeries.scatterGraph.color);
+
+            // A lane change longer than the roads beyond the junction is dropped, not continued on
+            // the lane chosen at the junction.
+            SetBox(editor, "txtLength", "100");
+            Click(editor, first, start);
+            Click(editor, second, start + 5);
+            PumpUntil(() => editor.highlightedLanes.Count > 0);
+            Click(editor, right, 0);
+            PumpUntil(() => editor.pendingLaneChange == null);
+            Assert.Single(editor.laneChanges);
         }
 
         [Fact]
